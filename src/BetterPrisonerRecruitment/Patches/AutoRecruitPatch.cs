@@ -1,0 +1,62 @@
+using HarmonyLib;
+using TaleWorlds.CampaignSystem;
+using TaleWorlds.CampaignSystem.SandBox.CampaignBehaviors;
+using System;
+using TaleWorlds.Core;
+using static TaleWorlds.CampaignSystem.Campaign;
+using MCM.Abstractions.Settings.Base.Global;
+
+namespace BetterPrisonerRecruitment.Patches
+{
+    [HarmonyPatch(typeof(RecruitPrisonersCampaignBehavior), "HourlyTickParty")]
+    public class AutoRecruitPrisonersPatch
+    {
+        private static bool IsCorrectTier(CharacterObject troop)
+        {
+            if (GlobalSettings<Settings>.Instance is null || !GlobalSettings<Settings>.Instance.TierMinMaxEnable)
+            {
+                return true;
+            }
+
+            return troop.Tier >= GlobalSettings<Settings>.Instance.MinimumTier && troop.Tier <= GlobalSettings<Settings>.Instance.MaximumTier;
+        }
+
+        public static void Postfix(RecruitPrisonersCampaignBehavior __instance, MobileParty mobileParty)
+        {
+            if (GlobalSettings<Settings>.Instance is null || !GlobalSettings<Settings>.Instance.AutoRecruit || mobileParty != MobileParty.MainParty)
+            {
+                return;
+            }
+
+            var totalRecruited = 0;
+            for (int i = 0; i < mobileParty.PrisonRoster.Count; i++)
+            {
+                var characterAtIndex = mobileParty.PrisonRoster.GetCharacterAtIndex(i);
+                if (characterAtIndex.IsRegular)
+                {
+                    var num = Campaign.Current.Models.PrisonerRecruitmentCalculationModel.CalculateRecruitableNumber(mobileParty.Party, characterAtIndex);
+                    var invokeParams = new object[] { mobileParty, characterAtIndex, 0 };
+                    var paramTypes = new Type[] { typeof(MobileParty), typeof(CharacterObject), typeof(int).MakeByRefType() };
+
+                    if (ReflectUtils.Run<bool>("IsPrisonerRecruitable", __instance, invokeParams, paramTypes) && IsCorrectTier(characterAtIndex))
+                    {
+                        var freeParty = mobileParty.Party.PartySizeLimit - mobileParty.MemberRoster.TotalManCount;
+                        var i2 = (freeParty > 0 ? (freeParty > num ? num : freeParty) : 0);
+                        var num2 = Math.Min(i2, mobileParty.PrisonRoster.GetElementNumber(characterAtIndex));
+
+                        if (num2 > 0)
+                        {
+                            totalRecruited += num2;
+                            ReflectUtils.Run("RecruitPrisonersAi", __instance, new object[] { mobileParty, characterAtIndex, num2, invokeParams[2] });
+                        }
+                    }
+                }
+            }
+
+            if (GlobalSettings<Settings>.Instance is not null && GlobalSettings<Settings>.Instance.RecruitmentLog && totalRecruited > 0)
+            {
+                InformationManager.DisplayMessage(new InformationMessage($"Recruited {totalRecruited} prisoner(s)."));
+            }
+        }
+    }
+}
