@@ -20,9 +20,8 @@ namespace BetterPrisonerRecruitment.Patches
                 return false;
             }
             int elementXp = party.MobileParty.PrisonRoster.GetElementXp(character);
-            conformityNeeded = ((PrisonerRecruitmentCalculationModel)__instance).GetConformityNeededToRecruitPrisoner(character);
-            int num = conformityNeeded;
-            return (elementXp >= num);
+            conformityNeeded = __instance.GetConformityNeededToRecruitPrisoner(character);
+            return elementXp >= conformityNeeded;
         }
     }
 }
