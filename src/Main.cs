@@ -1,6 +1,5 @@
 using System;
 using HarmonyLib;
-using TaleWorlds.CampaignSystem.SandBox;
 using TaleWorlds.MountAndBlade;
 
 namespace BetterPrisonerRecruitment

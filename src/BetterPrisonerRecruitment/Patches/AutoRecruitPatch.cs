@@ -3,7 +3,6 @@ using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.SandBox.CampaignBehaviors;
 using System;
 using TaleWorlds.Core;
-using static TaleWorlds.CampaignSystem.Campaign;
 using MCM.Abstractions.Settings.Base.Global;
 
 namespace BetterPrisonerRecruitment.Patches
