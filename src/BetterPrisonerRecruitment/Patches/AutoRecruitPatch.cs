@@ -33,20 +33,20 @@ namespace BetterPrisonerRecruitment.Patches
                 var characterAtIndex = mobileParty.PrisonRoster.GetCharacterAtIndex(i);
                 if (characterAtIndex.IsRegular)
                 {
-                    var num = Campaign.Current.Models.PrisonerRecruitmentCalculationModel.CalculateRecruitableNumber(mobileParty.Party, characterAtIndex);
+                    var recruitableNumber = Campaign.Current.Models.PrisonerRecruitmentCalculationModel.CalculateRecruitableNumber(mobileParty.Party, characterAtIndex);
                     var invokeParams = new object[] { mobileParty, characterAtIndex, 0 };
                     var paramTypes = new Type[] { typeof(MobileParty), typeof(CharacterObject), typeof(int).MakeByRefType() };
 
                     if (ReflectUtils.Run<bool>("IsPrisonerRecruitable", __instance, invokeParams, paramTypes) && IsCorrectTier(characterAtIndex))
                     {
                         var freeParty = mobileParty.Party.PartySizeLimit - mobileParty.MemberRoster.TotalManCount;
-                        var i2 = (freeParty > 0 ? (freeParty > num ? num : freeParty) : 0);
-                        var num2 = Math.Min(i2, mobileParty.PrisonRoster.GetElementNumber(characterAtIndex));
+                        var canJoin = (freeParty > 0 ? (freeParty > recruitableNumber ? recruitableNumber : freeParty) : 0);
+                        var toRecruit = Math.Min(canJoin, mobileParty.PrisonRoster.GetElementNumber(characterAtIndex));
 
-                        if (num2 > 0)
+                        if (toRecruit > 0)
                         {
-                            totalRecruited += num2;
-                            ReflectUtils.Run("RecruitPrisonersAi", __instance, new object[] { mobileParty, characterAtIndex, num2, invokeParams[2] });
+                            totalRecruited += toRecruit;
+                            ReflectUtils.Run("RecruitPrisonersAi", __instance, new object[] { mobileParty, characterAtIndex, toRecruit, invokeParams[2] });
                         }
                     }
                 }
