@@ -72,9 +72,9 @@ public class ModuleTests
         settings.TierMinMaxEnable = true;
         settings.MinimumTier = 2;
         // Each stack pays for one of its two; the saved maximum is 5.
-        var tiers = new[] { 1, 2, 5, 6 }.Select(tier => Prisoner(main, tier, 2, 20 * tier)).ToArray();
+        var troops = new[] { 1, 2, 5, 6 }.Select(tier => Prisoner(main, tier, 2, 20 * tier)).ToArray();
         behavior.HourlyTickParty(main);
-        Assert.Equal(new[] { 0, 1, 1, 0 }, tiers.Select(main.MemberRoster.GetElementNumber));
+        Assert.Equal(new[] { 0, 1, 1, 0 }, troops.Select(main.MemberRoster.GetElementNumber));
 
         Prisoner(ai, 3, 5, 1000);
         behavior.HourlyTickParty(ai);
